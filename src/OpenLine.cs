@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class OpenLine : MonoBehaviour {
+
+    public string lineID;
+
+    public void OpenLink()
+    {
+        AdsControls.instance.ViewInterstitialAdsFriend();
+
+        // Opens the chat app's add-friend link for this id.
+        string id = "line://ti/p/~" + lineID;
+        Application.OpenURL(id);
+    }
+
+}
