@@ -53,7 +53,7 @@ public class PostMyProfile : MonoBehaviour
 
     void CreateAge() {
 
-        // Ages 12 to 60. FieldCheck rejects index 0, so age 12 can never be posted.
+        // Ages 12 to 60 follow the scene's placeholder option at index 0, which FieldCheck rejects.
         int startage = 12;
         int maxage = 60;
 
