@@ -17,12 +17,12 @@ using Xunit;
 public abstract class SceneTest : IDisposable
 {
     protected readonly string data, device;
+    readonly string root = Directory.CreateTempSubdirectory().FullName;
     protected readonly StringWriter log = new StringWriter();
     readonly WebApplication server;
 
     protected SceneTest()
     {
-        string root = Directory.CreateTempSubdirectory().FullName;
         data = Directory.CreateDirectory(Path.Combine(root, "data/source/friend/old")).Parent.Parent.Parent.FullName;
         device = Path.Combine(root, "device");
         Directory.CreateDirectory(data + "/source/theme/img");
@@ -37,7 +37,11 @@ public abstract class SceneTest : IDisposable
         Console.SetError(TextWriter.Synchronized(log));
     }
 
-    public void Dispose() => server.StopAsync().Wait();
+    public void Dispose()
+    {
+        server.StopAsync().Wait();
+        Directory.Delete(root, true);
+    }
 
     /// <summary>Offline points the scripts' host at a closed port.</summary>
     protected void Online(bool online) =>
