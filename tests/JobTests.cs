@@ -145,6 +145,7 @@ public class JobTests : SceneTest
             ("third post", "7", "1", "0000-00-00 00:00:00", "old.png"));
         Start(3);
         Run("click friends");
+        Assert.False(GUIManager.instance.loadingPanel.activeSelf);
         Assert.Equal(78, Player.Find("province").GetComponent<Dropdown>().options.Count);
         Assert.Equal(new[] { "top", "box(Clone)", "box(Clone)", "box(Clone)" }, Shown("friends").Select(b => b.name));
         Assert.Equal(new[] { "first post", "หญิง", "กาญจนบุรี", "20", "id-first post", "new" },

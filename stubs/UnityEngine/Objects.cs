@@ -89,7 +89,9 @@ namespace UnityEngine
             }
             foreach (Transform child in transform.children)
             {
-                child.gameObject.Clone(map).transform.SetParent(copy.transform);
+                Transform part = child.gameObject.Clone(map).transform;
+                part.parent = copy.transform;
+                copy.transform.children.Add(part);
             }
             return copy;
         }
@@ -111,7 +113,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get; private set; }
+        public Transform parent { get; internal set; }
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
