@@ -104,7 +104,7 @@ public class JobTests : SceneTest
     public void ResetDeletesTheFourSkinsOnly()
     {
         Start(3);
-        foreach (var (folder, suffix) in Folders.Zip(new[] { "w", "b", "c", "r" })) File.WriteAllText(folder + "/themefile." + suffix, "skin");
+        InstallSkins();
         File.WriteAllText(Folders[0] + "/other", "kept");
         Run("click reset");
         Assert.Equal(new[] { Folders[0] + "/other" }, Folders.SelectMany(Directory.GetFiles));
@@ -116,7 +116,7 @@ public class JobTests : SceneTest
     public void CheckTheInstalledSkins()
     {
         Start(3);
-        foreach (var (folder, suffix) in Folders.Zip(new[] { "w", "b", "c", "r" })) File.WriteAllText(folder + "/themefile." + suffix, "skin");
+        InstallSkins();
         Run("click check");
         Assert.Equal("[1],whitefile:/themefile.w [1],blackfile:/themefile.b [1],conyfile:/themefile.c [1],brownfile:/themefile.r ", Text("text"));
     }

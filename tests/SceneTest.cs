@@ -23,8 +23,9 @@ public abstract class SceneTest : IDisposable
 
     protected SceneTest()
     {
-        data = Directory.CreateDirectory(Path.Combine(root, "data/source/friend/old")).Parent.Parent.Parent.FullName;
+        data = Path.Combine(root, "data");
         device = Path.Combine(root, "device");
+        Directory.CreateDirectory(data + "/source/friend/old");
         Directory.CreateDirectory(data + "/source/theme/img");
         Directory.CreateDirectory(data + "/source/file");
         File.WriteAllText(data + "/start.json", "[{\"LineVersionName\":\"9.1\",\"WhiteTheme\":\"w\",\"BlackTheme\":\"b\",\"ConyTheme\":\"c\",\"BrownTheme\":\"r\"}]");
@@ -75,8 +76,17 @@ public abstract class SceneTest : IDisposable
 
     protected static string Image(string name, int n = 1) => Player.Find(name, n).GetComponent<RawImage>().texture is Texture2D t ? System.Text.Encoding.UTF8.GetString(t.bytes) : null;
 
-    protected static List<GameObject> Shown(string parent) =>
-        Enumerable.Range(0, Player.Find(parent).transform.childCount).Select(i => Player.Find(parent).transform.GetChild(i).gameObject).Where(g => g.activeSelf).ToList();
+    protected static List<GameObject> Shown(string parent)
+    {
+        Transform t = Player.Find(parent).transform;
+        return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).gameObject).Where(g => g.activeSelf).ToList();
+    }
+
+    /// <summary>The chat app's four installed skin files, one in each folder.</summary>
+    protected static void InstallSkins()
+    {
+        foreach (var (folder, suffix) in Folders.Zip(new[] { "w", "b", "c", "r" })) File.WriteAllText(folder + "/themefile." + suffix, "skin");
+    }
 
     protected static string Menu => GUIManager.instance.menuHistory.Last().name;
 
