@@ -96,11 +96,12 @@ public class Config : MonoBehaviour {
         string[] allCony = Directory.GetFiles(myConyFolder);
         string[] allBrown = Directory.GetFiles(myBrownFolder);
 
-        // Removing the folder prefix leaves the leading slash, e.g. "/themefile.abc".
-        string whiteFile = allWhite[0].Replace(myWhiteFolder, string.Empty);
-        string blackFile = allBlack[0].Replace(myBlackFolder, string.Empty);
-        string conyFile = allCony[0].Replace(myConyFolder, string.Empty);
-        string brownFile = allBrown[0].Replace(myBrownFolder, string.Empty);
+        // Removing the folder prefix leaves the leading slash, e.g. "/themefile.abc"; an empty
+        // folder gives an empty name.
+        string whiteFile = allWhite.Length > 0 ? allWhite[0].Replace(myWhiteFolder, string.Empty) : string.Empty;
+        string blackFile = allBlack.Length > 0 ? allBlack[0].Replace(myBlackFolder, string.Empty) : string.Empty;
+        string conyFile = allCony.Length > 0 ? allCony[0].Replace(myConyFolder, string.Empty) : string.Empty;
+        string brownFile = allBrown.Length > 0 ? allBrown[0].Replace(myBrownFolder, string.Empty) : string.Empty;
 
         total += string.Format("[{0}],whitefile:{1} ", allWhite.Length, whiteFile);
         total += string.Format("[{0}],blackfile:{1} ", allBlack.Length, blackFile);

@@ -57,6 +57,7 @@ public class CreateThemeList : MonoBehaviour {
     public void ChangePage(int page)
     {
         currentPage = page;
+        StopAllCoroutines();
         ClearBox();
         StartCoroutine(LoopCreate());
         RefreshButtonPageColor();

@@ -26,8 +26,8 @@ public class DownloadTheme : MonoBehaviour {
 
         for (int i = 0; i < Config.instance.themeSelectID.Length; i++)
         {
-            // An empty slot skips the download but still fills its slider, so all four bars
-            // finish.
+            // An empty slot skips the download and drops its earlier file, but still fills its
+            // slider, so all four bars finish.
             if (Config.instance.themeSelectID[i] != 0)
             {
                 string file = Config.instance.hosting + "file/" + Config.instance.themeData[Config.instance.themeSelectID[i]]["link"];
@@ -75,6 +75,7 @@ public class DownloadTheme : MonoBehaviour {
     IEnumerator SkipLoad(int id)
     {
         loadingSlider[id].value = loadingSlider[id].maxValue;
+        System.IO.File.Delete(Application.persistentDataPath + "/" + id);
         print("Skipload "+id);
         yield return null;
     }

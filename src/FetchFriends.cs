@@ -47,8 +47,9 @@ public class FetchFriends : MonoBehaviour {
         }
         GUIManager.instance.Loading();
 
-        // The server returns the literal text "null" when there are no matches.
-        if(data.text != "null"){
+        // The server returns the literal text "null" when there are no matches; a failed request
+        // is shown the same way.
+        if(data.error == null && data.text != "null"){
             friendData = JsonMapper.ToObject(data.text);
             CreateFriendList();
             notfoundPanel.SetActive(false);

@@ -166,8 +166,10 @@ public class PostMyProfile : MonoBehaviour
         print(link.text);
         GUIManager.instance.Loading();
 
-        // Runs whether or not the upload succeeded.
-        FinishPost();
+        // A failed upload keeps the form as it is, for another try.
+        if (link.error == null) {
+            FinishPost();
+        }
     }
 
     void FinishPost(){

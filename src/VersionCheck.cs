@@ -7,7 +7,7 @@ public class VersionCheck : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        // Throws if a skin folder is missing or empty.
+        // Throws if a skin folder is missing.
         versionText.text = Config.instance.ThemeCheck();
     }
 }

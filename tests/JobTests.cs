@@ -32,6 +32,7 @@ public class JobTests : SceneTest
         Assert.Equal(("Theme 95", "png95"), (Text("name", 96), Image("RawImage", 96)));
         Assert.Equal(new Color(1, 0.6f, 0), Player.Find("page(Clone)").GetComponent<Image>().color);
 
+        Player.Find("page(Clone)").GetComponent<Button>().Click(); // page 2 is clicked while page 1 still loads
         Run("click page(Clone) 2");
         Assert.Equal(new[] { "Theme 96", "Theme 97", "Theme 98", "Theme 99" }, Shown("box").Select(b => b.transform.Find("name").GetComponent<Text>().text));
         Assert.Equal(new Color(1, 1, 1), Player.Find("page(Clone)").GetComponent<Image>().color);
@@ -72,6 +73,9 @@ public class JobTests : SceneTest
         Assert.Equal("skin7", File.ReadAllText(device + "/files/2"));
         Assert.False(File.Exists(device + "/files/1"));
         Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(1f, Player.Find("slider" + i).GetComponent<Slider>().value));
+
+        Run("key escape", "click clear0", "click download");
+        Assert.False(File.Exists(device + "/files/0"));
     }
 
     [Fact]
@@ -117,8 +121,9 @@ public class JobTests : SceneTest
     {
         Start(3);
         InstallSkins();
+        File.Delete(Folders[1] + "/themefile.b");
         Run("click check");
-        Assert.Equal("[1],whitefile:/themefile.w [1],blackfile:/themefile.b [1],conyfile:/themefile.c [1],brownfile:/themefile.r ", Text("text"));
+        Assert.Equal("[1],whitefile:/themefile.w [0],blackfile: [1],conyfile:/themefile.c [1],brownfile:/themefile.r ", Text("text"));
     }
 
     [Fact]
@@ -185,7 +190,12 @@ public class JobTests : SceneTest
         Assert.Equal(("me", false, true), (Image("avatar"), Player.Find("form").transform.Find("choose").gameObject.activeSelf, Player.Find("clearAvatar").activeSelf));
         Run("click clearAvatar");
         Assert.Null(Image("avatar"));
-        Run("click pick", "type line my-line", "type message สวัสดีครับ ยินดีที่ได้รู้จัก", "choose age 1", "choose sex 2", "choose province 5", "click send");
+        Run("click pick", "type line my-line", "type message สวัสดีครับ ยินดีที่ได้รู้จัก", "choose age 1", "choose sex 2", "choose province 5");
+        Online(false);
+        Run("click send");
+        Assert.Equal(("form", "my-line"), (Menu, Player.Find("line").GetComponent<InputField>().text));
+        Online(true);
+        Run("click send");
 
         Assert.Equal("board", Menu);
         Assert.Equal((0, 0), (FetchFriends.instance.sexData.value, FetchFriends.instance.provinceData.value));

@@ -169,6 +169,8 @@ namespace UnityEngine
             return coroutine;
         }
 
+        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
+
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Engine.invokes.Add(new Engine.Repeat { owner = this, method = methodName, next = Engine.time + time, rate = repeatRate });
