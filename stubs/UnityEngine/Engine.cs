@@ -125,7 +125,7 @@ namespace UnityEngine
                 {
                     behaviour.enabledNow = false;
                     Send(behaviour, "OnDisable");
-                    routines.RemoveAll(r => r.owner == behaviour);
+                    behaviour.StopAllCoroutines();
                 }
             }
             foreach (Transform child in go.transform.children.ToList()) Refresh(child.gameObject);
