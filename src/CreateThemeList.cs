@@ -186,7 +186,7 @@ public class CreateThemeList : MonoBehaviour {
             // LoadImage replaces the 150x150 size with the image's real size.
             tex.LoadImage(fileData); //..this will auto-resize the texture dimensions.
             dummy.Find("RawImage").GetComponent<RawImage>().texture = tex;
-            dummy.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
+            dummy.GetComponent<RectTransform>().localScale = Vector3.one;
         }
 
         dummy.gameObject.SetActive(true);
@@ -222,7 +222,7 @@ public class CreateThemeList : MonoBehaviour {
             tex = new Texture2D(150, 150);
             tex.LoadImage(fileData); //..this will auto-resize the texture dimensions.
             dummy.Find("RawImage").GetComponent<RawImage>().texture = tex;
-            dummy.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
+            dummy.GetComponent<RectTransform>().localScale = Vector3.one;
         }
 
     }

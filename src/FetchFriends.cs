@@ -98,7 +98,7 @@ public class FetchFriends : MonoBehaviour {
         dummy.transform.Find("line-id").GetComponent<OpenLine>().lineID = line;
 
         dummy.transform.SetParent(box.transform.parent);
-        dummy.transform.localScale = new Vector3(1, 1, 1);
+        dummy.transform.localScale = Vector3.one;
 
         dummy.SetActive(true);
 
