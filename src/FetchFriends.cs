@@ -84,9 +84,9 @@ public class FetchFriends : MonoBehaviour {
         }
         else
         {
-            GameObject dummy2 = dummy.transform.Find("profileImg/raw").gameObject;
+            GameObject avatar = dummy.transform.Find("profileImg/raw").gameObject;
             dummy.transform.Find("profileImg/no-pic").gameObject.SetActive(false);
-            StartCoroutine(SetAvatar(url, time, dummy2));
+            StartCoroutine(SetAvatar(url, time, avatar));
         }
 
         dummy.transform.Find("sex/text").GetComponent<Text>().text = GetSex(sex);
