@@ -30,8 +30,7 @@ public class CreateThemeList : MonoBehaviour {
     private int CountPageButton()
     {
         // Ceiling of count/96, e.g. 200 themes give 3 pages, and 0 themes give 0 pages.
-        int result = Mathf.CeilToInt(Config.instance.themeData.Count / 96f);
-        return result;
+        return Mathf.CeilToInt(Config.instance.themeData.Count / 96f);
     }
 
     private void RefreshButtonPageColor()
@@ -135,10 +134,8 @@ public class CreateThemeList : MonoBehaviour {
 
     private int GetItemID(int id){
 
-        int result = 0;
         // For example, page 2 with id 5 gives 96 + 5 = 101.
-        result = ((currentPage - 1) * 96) + id;
-        return result;
+        return ((currentPage - 1) * 96) + id;
     }
 
     private int GetItemMax(){

@@ -106,14 +106,9 @@ public class FetchFriends : MonoBehaviour {
 
     private Color SetSexColor(string sex) {
 
-        Color result;
         // sex is a numeric code that is also an index into sexColor, so sexColor needs an entry
         // for each code used.
-        int x = int.Parse(sex);
-
-        result = sexColor[x];
-
-        return result;
+        return sexColor[int.Parse(sex)];
     }
 
     IEnumerator SetAvatar(string url, string time, GameObject dummy) {
@@ -161,11 +156,7 @@ public class FetchFriends : MonoBehaviour {
     /// </summary>
     string GetProvince(string index) {
 
-        int m = int.Parse(index);
-
-        string _result = (string)provinceJsonData[m]["province"];
-
-        return _result;
+        return (string)provinceJsonData[int.Parse(index)]["province"];
 
     }
 

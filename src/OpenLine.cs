@@ -9,8 +9,7 @@ public class OpenLine : MonoBehaviour {
         AdsControls.instance.ViewInterstitialAdsFriend();
 
         // Opens the chat app's add-friend link for this id.
-        string id = "line://ti/p/~" + lineID;
-        Application.OpenURL(id);
+        Application.OpenURL("line://ti/p/~" + lineID);
     }
 
 }
