@@ -32,7 +32,8 @@ public class JobTests : SceneTest
         Assert.Equal(("Theme 95", "png95"), (Text("name", 96), Image("RawImage", 96)));
         Assert.Equal(new Color(1, 0.6f, 0), Player.Find("page(Clone)").GetComponent<Image>().color);
 
-        Player.Find("page(Clone)").GetComponent<Button>().Click(); // page 2 is clicked while page 1 still loads
+        // Clicked directly, not through Run (which runs frames until idle), so page 1 still loads when page 2 is clicked.
+        Player.Find("page(Clone)").GetComponent<Button>().Click();
         Run("click page(Clone) 2");
         Assert.Equal(new[] { "Theme 96", "Theme 97", "Theme 98", "Theme 99" }, Shown("box").Select(b => b.transform.Find("name").GetComponent<Text>().text));
         Assert.Equal(new Color(1, 1, 1), Player.Find("page(Clone)").GetComponent<Image>().color);
